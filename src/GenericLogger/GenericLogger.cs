@@ -62,12 +62,12 @@ namespace GenericLogger
             string strerrorfilename = "";
             try
             {
-                // The folder is created as "Log" but files are written under "LOG"; this works
-                // only because Windows paths are case-insensitive.
+                // The folder is created and written under one spelling, "Log", since paths
+                // are case-sensitive outside Windows.
                 if (!Directory.Exists(strworkingDirectory + @"\Log")) Directory.CreateDirectory(strworkingDirectory + @"\Log");
                 // A new file is started for each calendar day, for example
                 // MonitoringExe_20240131.txt, so the date is taken at each call rather than once.
-                strerrorfilename = strworkingDirectory + @"\LOG\" + strProjectName + @"_" + DateTime.Now.ToString("yyyyMMdd") + ".txt";
+                strerrorfilename = strworkingDirectory + @"\Log\" + strProjectName + @"_" + DateTime.Now.ToString("yyyyMMdd") + ".txt";
                 if (!File.Exists(strerrorfilename))
                 {
                     // Dispose releases the handle from File.Create so the AppendAllText call that
