@@ -166,8 +166,8 @@ namespace MonitoringExe
                                     exename = exename.Substring(0, exename.IndexOf("_"));
                                 }
                                 string strMessageType = dt_FilterByCustomerName.Rows[i]["MessageType"].ToString();
-                                // strmassage is a field and ProgramIsRunning appends to it, so its
-                                // value carries over from earlier rows.
+                                // strmassage is a field; ProgramIsRunning starts it afresh for
+                                // each alert.
                                 strmassage = dt_FilterByCustomerName.Rows[i]["Message"].ToString();
 
 
@@ -327,6 +327,7 @@ namespace MonitoringExe
                 if (File.Exists(logfilepath))
                 {
                     string[] alltext = File.ReadAllLines(logfilepath);
+                    strmassage = string.Empty;
                     // Only the last two log lines are read, and the text after " : " on each is
                     // appended to the status.
                     for (int i = Math.Max(0, alltext.Length - 2); i < alltext.Length; i++)

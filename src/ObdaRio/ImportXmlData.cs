@@ -24,9 +24,9 @@ namespace ObdaRio
 
             try
             {
-                // The folder of the executable's main module, not the current working directory,
+                // The folder of the running program's assembly, not the current working directory,
                 // anchors the paths in this class.
-                string runningPath = Process.GetCurrentProcess().MainModule.FileName;
+                string runningPath = System.Reflection.Assembly.GetExecutingAssembly().Location;
                 string fileName = Path.GetDirectoryName(runningPath);
                 fileName = fileName + "\\Documents\\PendingMail\\";
                 DirectoryInfo objDir = new DirectoryInfo(fileName);
@@ -36,13 +36,13 @@ namespace ObdaRio
                 {
                     foreach (var file in arrFiles)
                     {
-                        if (File.Exists(fileName + file))
+                        if (File.Exists(fileName + file.Name))
                         {
                             var docData = new XmlDocument();
                             // A null resolver stops Load from fetching external resources such as
                             // DTDs or entities referenced by the file.
                             docData.XmlResolver = null;
-                            docData.Load(fileName + file);
+                            docData.Load(fileName + file.Name);
                             // Only Mail elements directly under a PendingMail root are read; other
                             // files in the folder contribute nothing.
                             XmlNodeList pendinMailNode = docData.SelectNodes("/PendingMail/Mail");
@@ -109,7 +109,7 @@ namespace ObdaRio
                                     pm.ZipAttachement = fileNode.SelectSingleNode("ZipAttachement").InnerText;
                                 }
                                 // Records the same path string that Load used for this file.
-                                pm.FilePathName = (fileName + file);
+                                pm.FilePathName = (fileName + file.Name);
                                 data.Add(pm);
                             }
                         }
@@ -132,7 +132,7 @@ namespace ObdaRio
         /// </summary>
         public List<SentMail> ReadToSentMailXml()
         {
-            string runningPath = Process.GetCurrentProcess().MainModule.FileName;
+            string runningPath = System.Reflection.Assembly.GetExecutingAssembly().Location;
             string fileName = Path.GetDirectoryName(runningPath);
             List<SentMail> data = new List<SentMail>();
 
@@ -226,7 +226,7 @@ namespace ObdaRio
         /// </summary>
         public List<SmSSetting> ReadTosettings()
         {
-            string runningPath = Process.GetCurrentProcess().MainModule.FileName;
+            string runningPath = System.Reflection.Assembly.GetExecutingAssembly().Location;
             string fileName = Path.GetDirectoryName(runningPath);
             List<SmSSetting> data = new List<SmSSetting>();
 
@@ -301,7 +301,7 @@ namespace ObdaRio
         /// </summary>
         public bool updateXmlNode(string path, PendingMail createelement)
         {
-            string runningPath = Process.GetCurrentProcess().MainModule.FileName;
+            string runningPath = System.Reflection.Assembly.GetExecutingAssembly().Location;
             string fileName = Path.GetDirectoryName(runningPath);
             path = fileName + "\\Documents\\" + path + ".xml";
             bool flag = false;
@@ -401,7 +401,7 @@ namespace ObdaRio
             bool flag = false;
             try
             {
-                string runningPath = Process.GetCurrentProcess().MainModule.FileName;
+                string runningPath = System.Reflection.Assembly.GetExecutingAssembly().Location;
                 string fileName = Path.GetDirectoryName(runningPath);
                 path = fileName + "\\Documents\\" + path + ".xml";
               
@@ -490,7 +490,7 @@ namespace ObdaRio
         /// </summary>
         public List<PendingSMS> ReadToPendingSMS()
         {
-            string runningPath = Process.GetCurrentProcess().MainModule.FileName;
+            string runningPath = System.Reflection.Assembly.GetExecutingAssembly().Location;
             string fileName = Path.GetDirectoryName(runningPath);
             List<PendingSMS> data = new List<PendingSMS>();
 
@@ -561,7 +561,7 @@ namespace ObdaRio
         /// </summary>
         public bool updateSMSXmlNode(string path, PendingSMS createelement)
         {
-            string runningPath = Process.GetCurrentProcess().MainModule.FileName;
+            string runningPath = System.Reflection.Assembly.GetExecutingAssembly().Location;
             string fileName = Path.GetDirectoryName(runningPath);
             path = fileName + "\\Documents\\" + path + ".xml";
             bool flag = false;
@@ -610,7 +610,7 @@ namespace ObdaRio
         /// </summary>
         public bool deleteSMSXmlNode(string path, PendingSMS createelement)
         {
-            string runningPath = Process.GetCurrentProcess().MainModule.FileName;
+            string runningPath = System.Reflection.Assembly.GetExecutingAssembly().Location;
             string fileName = Path.GetDirectoryName(runningPath);
             path = fileName + "\\Documents\\" + path + ".xml";
             bool flag = false;
