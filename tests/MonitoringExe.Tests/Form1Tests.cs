@@ -65,7 +65,7 @@ namespace MonitoringExe.Tests
             using (Form1 form = new Form1()) form.Show();
         }
 
-        static string StatusLog(string name, params string[] lines)
+        static string WriteLines(string name, params string[] lines)
         {
             string path = Path.Combine(Folder, name);
             File.WriteAllLines(path, lines);
@@ -77,8 +77,8 @@ namespace MonitoringExe.Tests
         {
             string past = DateTime.Now.AddHours(-1).ToString("yyyy-MM-dd HH:mm");
             string ahead = DateTime.Now.AddHours(2).ToString("yyyy-MM-dd HH:mm");
-            string importLog = StatusLog("import.log", "Import started", "Import : 10 rows read", "Import : 4 rows written");
-            string exportLog = StatusLog("export.log", "Export : 2 files sent");
+            string importLog = WriteLines("import.log", "Import started", "Import : 10 rows read", "Import : 4 rows written");
+            string exportLog = WriteLines("export.log", "Export : 2 files sent");
             string connection = CreateDatabase(
                 Row("Upload_Daily", "Sales_North", "", "", "Process", "Done~5 files"),
                 Row("Import_Daily", "Sales_North", importLog, past, "Alert", ""),
@@ -119,7 +119,7 @@ namespace MonitoringExe.Tests
         [Fact]
         public void CsvFileReadsHeaderAndQuotedRowsKeepingCommasInFields()
         {
-            string path = StatusLog("runs.csv", "\"ClientAlias\",\"ExeName\"", "\"TORVOLOR\",\"Import, Daily\"", "\"ACME\",\"Export\"");
+            string path = WriteLines("runs.csv", "\"ClientAlias\",\"ExeName\"", "\"TORVOLOR\",\"Import, Daily\"", "\"ACME\",\"Export\"");
 
             DataTable dt;
             using (Form1 form = new Form1()) dt = form.GetDataFromCSVfile(path);
