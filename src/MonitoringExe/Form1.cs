@@ -122,10 +122,10 @@ namespace MonitoringExe
 
                                 // The service must return a JSON DataSet whose first table's first
                                 // row holds the contact ids in column 0 and the SMS numbers in
-                                // column 1; an empty table throws.
+                                // column 1; an empty table means no contacts.
                                 dt = ds.Tables[0];
-                                strContactsIdsForNotification = dt.Rows[0][0].ToString();
-                                contactForSMS = dt.Rows[0][1].ToString();
+                                strContactsIdsForNotification = dt.Rows.Count > 0 ? dt.Rows[0][0].ToString() : "";
+                                contactForSMS = dt.Rows.Count > 0 ? dt.Rows[0][1].ToString() : "";
                             }
 
 
@@ -246,9 +246,9 @@ namespace MonitoringExe
                     {
                         while ((_Line = oStreamReader.ReadLine()) != null)
                         {
-                            // The first split is used only to test for a non-empty result; Split
-                            // always returns at least one item, so every line is processed.
-                            var items = _Line.Split(new[] { Delimiter + "," + Delimiter }, StringSplitOptions.None);
+                            // The first split is used only to test for a non-empty result, so an
+                            // empty line is skipped.
+                            var items = _Line.Split(new[] { Delimiter + "," + Delimiter }, StringSplitOptions.RemoveEmptyEntries);
                             if (items.Length > 0)
                             {
                                 if (RowNumber == 0)
@@ -266,7 +266,8 @@ namespace MonitoringExe
                                 {
                                     // The outer quotes are removed and the line is split on ","
                                     // with quotes, so a field that contains a comma stays whole; a
-                                    // row with more fields than headers throws.
+                                    // row with more fields than headers throws, and the read then
+                                    // returns no table.
                                     _Line = _Line.Substring(1, _Line.Length - 2);
                                     items = _Line.Split(new[] { Delimiter + "," + Delimiter }, StringSplitOptions.None);
                                     DataRow _DataRow = _DataTable.NewRow();
@@ -284,6 +285,7 @@ namespace MonitoringExe
                 catch (Exception excp)
                 {
                     genLog.GenericError("Process Failed ", "Error", "GetDataFromCSVfile()", excp);
+                    return null;
                 }
                 _DataTable.AcceptChanges();
                 CSVFileTable = _DataTable;
@@ -337,9 +339,9 @@ namespace MonitoringExe
                         if (strout.Length > 1)
                             strmassage = strmassage + strout[1] + ",";
                     }
-                    // This removes the trailing comma; if strmassage is empty at this point,
-                    // Remove(-1) throws and the alert for this row is not sent.
-                    strmassage = strmassage.Remove((strmassage.Length - 1)).Replace(" ### ", " ");
+                    // This removes the trailing comma; when no line has a " : " the status is empty
+                    // and the alert is sent without one.
+                    strmassage = (strmassage.Length > 0 ? strmassage.Remove((strmassage.Length - 1)) : strmassage).Replace(" ### ", " ");
 
                     pendingSMS.ID = "1";
                     pendingSMS.MobileNo = strMobileNo;

@@ -2,7 +2,8 @@
 // which can't be had here. It listens on localhost at the port given as its first argument.
 //   GET  /ContactDetails?ERPCode=&Project=&IsError=&Sms=&Email=  answers a JSON DataSet of one row:
 //        the ids and the mobile numbers, comma-joined, of the contacts in the contacts file whose
-//        ERPCode and Project match and whose flags are True wherever the query asks True.
+//        ERPCode and Project match and whose flags are True wherever the query asks True; of no
+//        rows where no contact does.
 //   POST /Notification  appends the posted body as one line to the notifications file, 200 OK.
 // Arguments: port [contacts file, default contacts.csv beside it] [notifications file, default
 // notifications.txt beside it].
@@ -48,7 +49,7 @@ namespace ContactNotificationService
                             .ToList();
                         answer = JsonConvert.SerializeObject(new
                         {
-                            Table = new[]
+                            Table = contacts.Count == 0 ? new object[0] : new object[]
                             {
                                 new
                                 {

@@ -79,26 +79,30 @@ namespace MonitoringExe.Tests
             string ahead = DateTime.Now.AddHours(2).ToString("yyyy-MM-dd HH:mm");
             string importLog = WriteLines("import.log", "Import started", "Import : 10 rows read", "Import : 4 rows written");
             string exportLog = WriteLines("export.log", "Export : 2 files sent");
+            string plainLog = WriteLines("plain.log", "Started", "Working");
             string connection = CreateDatabase(
+                Row("Stocktake_Daily", "Stores", importLog, past, "Alert", ""),
                 Row("Upload_Daily", "Sales_North", "", "", "Process", "Done~5 files"),
                 Row("Import_Daily", "Sales_North", importLog, past, "Alert", ""),
                 Row("Export_Daily", "Sales_North", exportLog, past, "Alert", ""),
                 Row("Backup_Daily", "Sales_North", importLog, ahead, "Alert", ""),
                 Row("Count_Daily", "Stock", importLog, past, "Alert", ""),
                 Row("Purge_Daily", "Sales_North", Path.Combine(Folder, "missing.log"), past, "Alert", ""),
-                Row("Archive_Daily", "Sales_North", "", "", "Process", "Done~1 file", endTime: "09:00"));
+                Row("Archive_Daily", "Sales_North", "", "", "Process", "Done~1 file", endTime: "09:00"),
+                Row("Reindex_Daily", "Sales_North", plainLog, past, "Alert", ""));
 
             RunPass(connection, "http://localhost:5081/ContactDetails");
 
-            Assert.Equal(new[] { true, true, true, false, false, false, false }, SMSTimes(connection).Select(t => t != ""));
+            Assert.Equal(new[] { false, true, true, true, false, false, false, false, true }, SMSTimes(connection).Select(t => t != ""));
             PendingSMS[] sms = new ImportXmlData().ReadToPendingSMS().ToArray();
-            Assert.Equal(2, sms.Length);
+            Assert.Equal(3, sms.Length);
             Assert.All(sms, s => Assert.Equal("9800000001", s.MobileNo));
             Assert.StartsWith("TORVOLOR-North,Daily: Alert. Est: ", sms[0].Message);
             Assert.EndsWith("; Curr Stat.10 rows read,4 rows written", sms[0].Message);
             Assert.EndsWith("; Curr Stat.2 files sent", sms[1].Message);
+            Assert.EndsWith("; Curr Stat.", sms[2].Message);
             string[] posted = File.ReadAllLines(Notifications);
-            Assert.Equal(3, posted.Length);
+            Assert.Equal(4, posted.Length);
             Assert.Contains("\"ContactId\":\"101\",\"Client\":\"TORVOLOR\",\"MessageType\":\"Process\",\"MessageTitle\":\"Upload Done\",\"MessageDetails\":\"5 files\"", posted[0]);
             Assert.Contains("\"MessageType\":\"Alert\",\"MessageTitle\":\"Import Alert\"", posted[1]);
             Assert.Contains("\"MessageTitle\":\"Export Alert\",\"MessageDetails\":\"North,Daily: Alert. Est: " + DateTime.Parse(past).ToString("dd/MMM/yyyy hh:mm tt", System.Globalization.CultureInfo.InvariantCulture) + "; Curr Stat.2 files sent\"", posted[2]);
