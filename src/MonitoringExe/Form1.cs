@@ -14,7 +14,6 @@ using Newtonsoft.Json;
 using System.Net;
 using System.Net.Http;
 using System.IO;
-using static MonitoringExe.Form1;
 
 namespace MonitoringExe
 {
@@ -65,7 +64,6 @@ namespace MonitoringExe
         private void Form1_Load(object sender, EventArgs e)
         {
             string contactForSMS = "";
-            string str = string.Empty;
             try
             {
                 strSQLiteConn = ConfigurationSettings.AppSettings["SQLiteConnectionString"].ToString();
@@ -77,7 +75,6 @@ namespace MonitoringExe
                 // at most once after its SMS time is written.
                 DataTable dt_FilterByCustomerName = objProcessDML.getProcessDataTable(strSQLiteConn, " endtime='' and smstime='' ");
                 string strSMSTime = "";
-                str = AppDomain.CurrentDomain.BaseDirectory + "ProcessMonitoring" + @"\";
                 strrawfolderpath = "";
                 strObdaRioPath = ConfigurationSettings.AppSettings["obdariopath"];
                 strAPIUrlContactDetails = System.Configuration.ConfigurationSettings.AppSettings["APIUrlContactDetails"];
@@ -118,7 +115,7 @@ namespace MonitoringExe
                             using (var reader = new StreamReader(response.GetResponseStream()))
                             {
                                 string content = reader.ReadToEnd();
-                                ds = JsonConvert.DeserializeObject<DataSet>(content.ToString());
+                                ds = JsonConvert.DeserializeObject<DataSet>(content);
 
                                 // The service must return a JSON DataSet whose first table's first
                                 // row holds the contact ids in column 0 and the SMS numbers in
@@ -191,17 +188,17 @@ namespace MonitoringExe
                                     objClass.MessageTitle = exename + " " + strmassage;
                                     objClass.MessageDetails = strmassage;
                                 }
-                                objClass.MessageDate = DateTime.Now.ToString("dd/MMM/yyyy"); ;
+                                objClass.MessageDate = DateTime.Now.ToString("dd/MMM/yyyy");
 
                                 string strJson = JsonConvert.SerializeObject(objClass);
 
 
 
-                                PostJsonToGivenUrl(System.Configuration.ConfigurationSettings.AppSettings["APIUrlNotification"], JsonConvert.SerializeObject(objClass), strMessageType);
+                                PostJsonToGivenUrl(System.Configuration.ConfigurationSettings.AppSettings["APIUrlNotification"], strJson, strMessageType);
                                 // The SMS time is recorded even if the post failed, because
                                 // PostJsonToGivenUrl swallows errors, so the entry will not be
                                 // picked up again.
-                                strSMSTime = Convert.ToDateTime(DateTime.Now).ToString("dd/MMM/yyyy hh:mm tt", CultureInfo.InvariantCulture);
+                                strSMSTime = DateTime.Now.ToString("dd/MMM/yyyy hh:mm tt", CultureInfo.InvariantCulture);
 
                                 objProcessEntity.ClientAlias = strClientAlias;
                                 objProcessEntity.ExeName = dt_FilterByCustomerName.Rows[i]["ExeName"].ToString();
@@ -321,7 +318,7 @@ namespace MonitoringExe
             }
             try
             {
-                Process[] pname = Process.GetProcessesByName(exename1);
+                Process.GetProcessesByName(exename1);
                 // The result of the process lookup is not checked; the return value depends only
                 // on whether the log file exists.
                 IsProcessRunning = true;
@@ -341,7 +338,7 @@ namespace MonitoringExe
                     }
                     // This removes the trailing comma; when no line has a " : " the status is empty
                     // and the alert is sent without one.
-                    strmassage = (strmassage.Length > 0 ? strmassage.Remove((strmassage.Length - 1)) : strmassage).Replace(" ### ", " ");
+                    strmassage = (strmassage.Length > 0 ? strmassage.Remove(strmassage.Length - 1) : strmassage).Replace(" ### ", " ");
 
                     pendingSMS.ID = "1";
                     pendingSMS.MobileNo = strMobileNo;
@@ -349,7 +346,7 @@ namespace MonitoringExe
                     // The text is cut to 100 characters before the client alias and "-" are added,
                     // so the full SMS is slightly longer.
                     if (strmassage.Length > 100) strmassage = strmassage.Substring(0, 100);
-                    pendingSMS.Message = "" + strClientAlias + "-" + strmassage;
+                    pendingSMS.Message = strClientAlias + "-" + strmassage;
                     pendingSMS.Flag = "FALSE";
                     pendingSMS.Date = DateTime.Now.ToString("yyyy-MM-dd");
                     pendingSMS.SchedulerDt = String.Format("{0:MMMM dd yyyy}", DateTime.Now) + " " + String.Format("{0:hh:mm tt}", DateTime.Now);
@@ -357,8 +354,8 @@ namespace MonitoringExe
                     pendingSMS.ExpiryDate = String.Format("{0:MMMM dd yyyy}", DateTime.Now) + " " + String.Format("{0:hh:mm tt}", DateTime.Now);
                     // The SMS is queued by writing to the mailer's XML file, not sent directly;
                     // the result is not checked.
-                    bool response = importXmlData.insertSMSXmlNode(strObdaRioPath, pendingSMS);
-                    string strSMSTime = Convert.ToDateTime(DateTime.Now).ToString("dd/MMM/yyyy hh:mm tt", CultureInfo.InvariantCulture);
+                    importXmlData.insertSMSXmlNode(strObdaRioPath, pendingSMS);
+                    string strSMSTime = DateTime.Now.ToString("dd/MMM/yyyy hh:mm tt", CultureInfo.InvariantCulture);
 
 
                     objProcessEntity.ClientAlias = strClientAlias;
@@ -373,7 +370,6 @@ namespace MonitoringExe
                     // The SMS time is written so the selection query skips this job on later runs.
                     objProcessDML.executeUpdateNonQuerySMS(strSQLiteConn, objProcessEntity);
 
-                    string a = String.Empty;
                     classJson objClass = new classJson();
                     objClass.Project = strProject.Contains("_") ? strProject.Substring(0, strProject.IndexOf("_")) : strProject;
                     objClass.ContactId = strContactsIdsForNotification;
@@ -381,10 +377,10 @@ namespace MonitoringExe
                     objClass.MessageType = "Alert";
                     objClass.MessageTitle = exename1 + " Alert";
                     objClass.MessageDetails = strmassage;
-                    objClass.MessageDate = DateTime.Now.ToString("dd/MMM/yyyy"); ;
+                    objClass.MessageDate = DateTime.Now.ToString("dd/MMM/yyyy");
                     string strJson = JsonConvert.SerializeObject(objClass);
 
-                    PostJsonToGivenUrl(System.Configuration.ConfigurationSettings.AppSettings["APIUrlNotification"], JsonConvert.SerializeObject(objClass), "Alert");
+                    PostJsonToGivenUrl(System.Configuration.ConfigurationSettings.AppSettings["APIUrlNotification"], strJson, "Alert");
                     genLog.GenericError(strClientAlias + " : " + exename + " is running over Estimated time " + strEstimatedTime, "Running", "Form Load(,)", null);
                 }
                 else
@@ -410,7 +406,7 @@ namespace MonitoringExe
                     {
                         if (dtProcMonitoringdetails.Rows[j][0].ToString() == strClientAlias && dtProcMonitoringdetails.Rows[j][1].ToString() == strexename && string.IsNullOrEmpty(dtProcMonitoringdetails.Rows[j][9].ToString()) && string.IsNullOrEmpty(dtProcMonitoringdetails.Rows[j][10].ToString()))
                         {
-                            string strSMSTime = Convert.ToDateTime(DateTime.Now).ToString("dd/MMM/yyyy hh:mm tt", CultureInfo.InvariantCulture);
+                            string strSMSTime = DateTime.Now.ToString("dd/MMM/yyyy hh:mm tt", CultureInfo.InvariantCulture);
                             dtProcMonitoringdetails.Rows[j][10] = strSMSTime;
 
                             objProcessEntity.ClientAlias = strClientAlias;
