@@ -73,21 +73,21 @@ namespace MonitoringExe
                 genLog.GenericError("Monitoring started ", "Info", "Form Load(,)", null);
                 // The query keeps only rows with no end time and no SMS time, so each job alerts
                 // at most once after its SMS time is written.
-                DataTable dt_FilterByCustomerName = objProcessDML.getProcessDataTable(strSQLiteConn, " endtime='' and smstime='' ");
+                DataTable dtOpenProcesses = objProcessDML.getProcessDataTable(strSQLiteConn, " endtime='' and smstime='' ");
                 string strSMSTime = "";
                 strrawfolderpath = "";
                 strObdaRioPath = ConfigurationSettings.AppSettings["obdariopath"];
                 strAPIUrlContactDetails = System.Configuration.ConfigurationSettings.AppSettings["APIUrlContactDetails"];
 
-                if (dt_FilterByCustomerName != null && dt_FilterByCustomerName.Rows.Count > 0)
+                if (dtOpenProcesses != null && dtOpenProcesses.Rows.Count > 0)
                 {
-                    for (int i = 0; i < dt_FilterByCustomerName.Rows.Count; i++)
+                    for (int i = 0; i < dtOpenProcesses.Rows.Count; i++)
                     {
-                        if (string.IsNullOrEmpty(dt_FilterByCustomerName.Rows[i]["EndTime"].ToString()) && string.IsNullOrEmpty(dt_FilterByCustomerName.Rows[i]["SMSTime"].ToString()))
+                        if (string.IsNullOrEmpty(dtOpenProcesses.Rows[i]["EndTime"].ToString()) && string.IsNullOrEmpty(dtOpenProcesses.Rows[i]["SMSTime"].ToString()))
                         {
 
-                            strClient = dt_FilterByCustomerName.Rows[i]["ClientAlias"].ToString();
-                            strProject = dt_FilterByCustomerName.Rows[i]["Project"].ToString();
+                            strClient = dtOpenProcesses.Rows[i]["ClientAlias"].ToString();
+                            strProject = dtOpenProcesses.Rows[i]["Project"].ToString();
 
                             // Only the part before the first underscore is sent to the contact
                             // API; for example "Sales_North" becomes "Sales".
@@ -127,9 +127,9 @@ namespace MonitoringExe
 
 
                             //Messagetype Alert
-                            if (dt_FilterByCustomerName.Rows[i]["MessageType"].ToString().Equals("Alert"))
+                            if (dtOpenProcesses.Rows[i]["MessageType"].ToString().Equals("Alert"))
                             {
-                                DateTime dtEstimatedTime = Convert.ToDateTime(dt_FilterByCustomerName.Rows[i]["EstimatedEndTime"].ToString());
+                                DateTime dtEstimatedTime = Convert.ToDateTime(dtOpenProcesses.Rows[i]["EstimatedEndTime"].ToString());
                                 // An alert is raised only after the estimated end time has passed;
                                 // the time string is parsed with the current culture.
                                 if (dtEstimatedTime < DateTime.Now)
@@ -137,7 +137,7 @@ namespace MonitoringExe
                                     // When there are no SMS contacts, nothing is sent and status
                                     // keeps its previous value.
                                     if (!string.IsNullOrEmpty(contactForSMS))
-                                        status = ProgramIsRunning(dt_FilterByCustomerName.Rows[i]["ExeName"].ToString(), dt_FilterByCustomerName.Rows[i]["LogFilePath"].ToString(), contactForSMS, dt_FilterByCustomerName.Rows[i]["ClientAlias"].ToString(), dtEstimatedTime.ToString("dd/MMM/yyyy hh:mm tt", CultureInfo.InvariantCulture), strContactsIdsForNotification, i, dt_FilterByCustomerName.Rows[i]["Date"].ToString(), dt_FilterByCustomerName.Rows[i]["StartTime"].ToString(), dt_FilterByCustomerName.Rows[i]["MessageType"].ToString(), dt_FilterByCustomerName.Rows[i]["Project"].ToString());
+                                        status = ProgramIsRunning(dtOpenProcesses.Rows[i]["ExeName"].ToString(), dtOpenProcesses.Rows[i]["LogFilePath"].ToString(), contactForSMS, dtOpenProcesses.Rows[i]["ClientAlias"].ToString(), dtEstimatedTime.ToString("dd/MMM/yyyy hh:mm tt", CultureInfo.InvariantCulture), strContactsIdsForNotification, i, dtOpenProcesses.Rows[i]["Date"].ToString(), dtOpenProcesses.Rows[i]["StartTime"].ToString(), dtOpenProcesses.Rows[i]["MessageType"].ToString(), dtOpenProcesses.Rows[i]["Project"].ToString());
                                     if (contactForSMS.Equals(""))
                                     {
                                         genLog.GenericError(" ContactsForSMS Blank ", "Error", "Form1_Load()", null);
@@ -153,8 +153,8 @@ namespace MonitoringExe
                             //Message Type Process
                             else
                             {
-                                string strClientAlias = dt_FilterByCustomerName.Rows[i]["ClientAlias"].ToString();
-                                string exename = dt_FilterByCustomerName.Rows[i]["ExeName"].ToString();
+                                string strClientAlias = dtOpenProcesses.Rows[i]["ClientAlias"].ToString();
+                                string exename = dtOpenProcesses.Rows[i]["ExeName"].ToString();
                                 if (exename.Contains("_"))
                                 {
                                     // Only the name before the underscore is used in the title,
@@ -162,10 +162,10 @@ namespace MonitoringExe
                                     // update matches the row.
                                     exename = exename.Substring(0, exename.IndexOf("_"));
                                 }
-                                string strMessageType = dt_FilterByCustomerName.Rows[i]["MessageType"].ToString();
+                                string strMessageType = dtOpenProcesses.Rows[i]["MessageType"].ToString();
                                 // strmassage is a field; ProgramIsRunning starts it afresh for
                                 // each alert.
-                                strmassage = dt_FilterByCustomerName.Rows[i]["Message"].ToString();
+                                strmassage = dtOpenProcesses.Rows[i]["Message"].ToString();
 
 
                                 
@@ -201,14 +201,14 @@ namespace MonitoringExe
                                 strSMSTime = DateTime.Now.ToString("dd/MMM/yyyy hh:mm tt", CultureInfo.InvariantCulture);
 
                                 objProcessEntity.ClientAlias = strClientAlias;
-                                objProcessEntity.ExeName = dt_FilterByCustomerName.Rows[i]["ExeName"].ToString();
+                                objProcessEntity.ExeName = dtOpenProcesses.Rows[i]["ExeName"].ToString();
                                 objProcessEntity.SMSTime = strSMSTime;
-                                objProcessEntity.Date = dt_FilterByCustomerName.Rows[i]["Date"].ToString();
-                                objProcessEntity.StartTime = dt_FilterByCustomerName.Rows[i]["StartTime"].ToString();
-                                objProcessEntity.EndTime = dt_FilterByCustomerName.Rows[i]["EndTime"].ToString();
-                                objProcessEntity.EstimatedEndTime = dt_FilterByCustomerName.Rows[i]["EstimatedEndTime"].ToString();
-                                objProcessEntity.MessageType = dt_FilterByCustomerName.Rows[i]["MessageType"].ToString();
-                                objProcessEntity.Project = dt_FilterByCustomerName.Rows[i]["Project"].ToString();
+                                objProcessEntity.Date = dtOpenProcesses.Rows[i]["Date"].ToString();
+                                objProcessEntity.StartTime = dtOpenProcesses.Rows[i]["StartTime"].ToString();
+                                objProcessEntity.EndTime = dtOpenProcesses.Rows[i]["EndTime"].ToString();
+                                objProcessEntity.EstimatedEndTime = dtOpenProcesses.Rows[i]["EstimatedEndTime"].ToString();
+                                objProcessEntity.MessageType = dtOpenProcesses.Rows[i]["MessageType"].ToString();
+                                objProcessEntity.Project = dtOpenProcesses.Rows[i]["Project"].ToString();
                                 objProcessDML.executeUpdateNonQuerySMS(strSQLiteConn, objProcessEntity);
                                 genLog.GenericError(strClientAlias + " : " + exename + " " + strmassage, "Running", "Form Load(,)", null);
                             }
@@ -298,27 +298,27 @@ namespace MonitoringExe
         {
             // The process name is lower-cased only when there is no underscore; otherwise the
             // prefix keeps its original case.
-            string exename1 = exename.ToLower();
+            string strProcessName = exename.ToLower();
             bool IsProcessRunning = false;
-            string Project = exename1;
-            string Project1 = strProject;
+            string strExeLabel = strProcessName;
+            string strProjectLabel = strProject;
 
             if (exename.Contains("_"))
             {
-                exename1 = exename.Substring(0, exename.IndexOf("_"));
+                strProcessName = exename.Substring(0, exename.IndexOf("_"));
             }
             if (exename.Contains("_"))
             {
-                Project = exename.Substring(exename.IndexOf("_") + 1);
+                strExeLabel = exename.Substring(exename.IndexOf("_") + 1);
             }
 
             if (strProject.Contains("_"))
             {
-                Project1 = strProject.Substring(strProject.IndexOf("_") + 1);
+                strProjectLabel = strProject.Substring(strProject.IndexOf("_") + 1);
             }
             try
             {
-                Process.GetProcessesByName(exename1);
+                Process.GetProcessesByName(strProcessName);
                 // The result of the process lookup is not checked; the return value depends only
                 // on whether the log file exists.
                 IsProcessRunning = true;
@@ -342,7 +342,7 @@ namespace MonitoringExe
 
                     pendingSMS.ID = "1";
                     pendingSMS.MobileNo = strMobileNo;
-                    strmassage = Project1 + "," + Project + ": Alert. Est: " + strEstimatedTime + "; Curr Stat." + strmassage;
+                    strmassage = strProjectLabel + "," + strExeLabel + ": Alert. Est: " + strEstimatedTime + "; Curr Stat." + strmassage;
                     // The text is cut to 100 characters before the client alias and "-" are added,
                     // so the full SMS is slightly longer.
                     if (strmassage.Length > 100) strmassage = strmassage.Substring(0, 100);
@@ -375,7 +375,7 @@ namespace MonitoringExe
                     objClass.ContactId = strContactsIdsForNotification;
                     objClass.Client = strClientAlias;
                     objClass.MessageType = "Alert";
-                    objClass.MessageTitle = exename1 + " Alert";
+                    objClass.MessageTitle = strProcessName + " Alert";
                     objClass.MessageDetails = strmassage;
                     objClass.MessageDate = DateTime.Now.ToString("dd/MMM/yyyy");
                     string strJson = JsonConvert.SerializeObject(objClass);
