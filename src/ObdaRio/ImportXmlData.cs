@@ -369,14 +369,14 @@ namespace ObdaRio
                 var docData = new XmlDocument();
                 docData.XmlResolver = null;
                 docData.Load(path);
-                XmlNodeList personNodeList = docData.SelectNodes("//PendingMail//Mail");
+                XmlNodeList pendingMailNode = docData.SelectNodes("//PendingMail//Mail");
 
                 // All Mail entries with the ID are removed, not only the first.
-                foreach (XmlElement person in personNodeList)
+                foreach (XmlElement pendingMail in pendingMailNode)
                 {
-                    if (person.SelectSingleNode("ID").InnerText == createelement.ID)
+                    if (pendingMail.SelectSingleNode("ID").InnerText == createelement.ID)
                     {
-                        person.ParentNode.RemoveChild(person);
+                        pendingMail.ParentNode.RemoveChild(pendingMail);
 
                     }
                 }
@@ -501,8 +501,8 @@ namespace ObdaRio
                     var docData = new XmlDocument();
                     docData.XmlResolver = null;
                     docData.Load(fileName + "\\Documents\\PendingSMS.xml");
-                    XmlNodeList pendinMailNode = docData.SelectNodes("/PendingSMS/SMS");
-                    foreach (XmlNode fileNode in pendinMailNode)
+                    XmlNodeList pendingSMSNode = docData.SelectNodes("/PendingSMS/SMS");
+                    foreach (XmlNode fileNode in pendingSMSNode)
                     {
                         PendingSMS sms = new PendingSMS();
                         // Element names differ from property names: SMSID fills ID, MOBILE fills
@@ -571,22 +571,22 @@ namespace ObdaRio
                 var docData = new XmlDocument();
                 docData.XmlResolver = null;
                 docData.Load(path);
-                XmlNodeList pendingMailNode = docData.SelectNodes("//PendingSMS//SMS");
+                XmlNodeList pendingSMSNode = docData.SelectNodes("//PendingSMS//SMS");
 
-                foreach (XmlElement pendingMail in pendingMailNode)
+                foreach (XmlElement pendingSMS in pendingSMSNode)
                 {
                     // Every SMS with the matching ID is rewritten and the file saved after each
                     // match. true means at least one matched.
-                    if (pendingMail.SelectSingleNode("SMSID").InnerText == createelement.ID)
+                    if (pendingSMS.SelectSingleNode("SMSID").InnerText == createelement.ID)
                     {
-                        pendingMail.SelectSingleNode("SMSID").InnerText = createelement.ID;
-                        pendingMail.SelectSingleNode("MOBILE").InnerText = createelement.MobileNo;
-                        pendingMail.SelectSingleNode("MSG").InnerText = createelement.Message;
-                        pendingMail.SelectSingleNode("FLAG").InnerText = createelement.Flag;
-                        pendingMail.SelectSingleNode("DATE").InnerText = createelement.Date;
-                        pendingMail.SelectSingleNode("SCHEDULERDATE").InnerText = createelement.SchedulerDt;
-                        pendingMail.SelectSingleNode("PENDINGFLAG").InnerText = createelement.PendingFlag;
-                        pendingMail.SelectSingleNode("EXPIRYDATE").InnerText = createelement.ExpiryDate;
+                        pendingSMS.SelectSingleNode("SMSID").InnerText = createelement.ID;
+                        pendingSMS.SelectSingleNode("MOBILE").InnerText = createelement.MobileNo;
+                        pendingSMS.SelectSingleNode("MSG").InnerText = createelement.Message;
+                        pendingSMS.SelectSingleNode("FLAG").InnerText = createelement.Flag;
+                        pendingSMS.SelectSingleNode("DATE").InnerText = createelement.Date;
+                        pendingSMS.SelectSingleNode("SCHEDULERDATE").InnerText = createelement.SchedulerDt;
+                        pendingSMS.SelectSingleNode("PENDINGFLAG").InnerText = createelement.PendingFlag;
+                        pendingSMS.SelectSingleNode("EXPIRYDATE").InnerText = createelement.ExpiryDate;
                         docData.Save(path);
                         flag = true;
 
@@ -619,14 +619,14 @@ namespace ObdaRio
                 var docData = new XmlDocument();
                 docData.XmlResolver = null;
                 docData.Load(path);
-                XmlNodeList personNodeList = docData.SelectNodes("//PendingSMS//SMS");
+                XmlNodeList pendingSMSNode = docData.SelectNodes("//PendingSMS//SMS");
 
                 // All SMS entries with the ID are removed, not only the first.
-                foreach (XmlElement person in personNodeList)
+                foreach (XmlElement pendingSMS in pendingSMSNode)
                 {
-                    if (person.SelectSingleNode("SMSID").InnerText == createelement.ID)
+                    if (pendingSMS.SelectSingleNode("SMSID").InnerText == createelement.ID)
                     {
-                        person.ParentNode.RemoveChild(person);
+                        pendingSMS.ParentNode.RemoveChild(pendingSMS);
 
                     }
                 }
@@ -655,7 +655,7 @@ namespace ObdaRio
                 var docData = new XmlDocument();
                 docData.XmlResolver = null;
                 docData.Load(path);
-                XmlNode mailEle = docData.CreateNode(
+                XmlNode smsEle = docData.CreateNode(
                     XmlNodeType.Element, "SMS", null);
 
                 XmlNode idEle = docData.CreateElement("SMSID");
@@ -682,18 +682,18 @@ namespace ObdaRio
                 XmlNode expiryDateEle = docData.CreateElement("EXPIRYDATE");
                 expiryDateEle.InnerText = createelement.ExpiryDate;
 
-                mailEle.AppendChild(idEle);
-                mailEle.AppendChild(mobileEle);
-                mailEle.AppendChild(msgEle);
-                mailEle.AppendChild(flageEle);
-                mailEle.AppendChild(dateEle);
-                mailEle.AppendChild(scheduleDateEle);
-                mailEle.AppendChild(pendinFlagEle);
-                mailEle.AppendChild(expiryDateEle);
+                smsEle.AppendChild(idEle);
+                smsEle.AppendChild(mobileEle);
+                smsEle.AppendChild(msgEle);
+                smsEle.AppendChild(flageEle);
+                smsEle.AppendChild(dateEle);
+                smsEle.AppendChild(scheduleDateEle);
+                smsEle.AppendChild(pendinFlagEle);
+                smsEle.AppendChild(expiryDateEle);
 
                 // ReadToPendingSMS reads only /PendingSMS/SMS, so the loaded file needs a
                 // PendingSMS root for this entry to be read back.
-                docData.DocumentElement.AppendChild(mailEle);
+                docData.DocumentElement.AppendChild(smsEle);
                 docData.Save(path);
 
                 flag = true;
