@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Xml;
 using System.Collections.Generic;
@@ -431,7 +430,7 @@ namespace ObdaRio
                 bccEle.InnerText = createelement.MailBCC;
 
                 XmlNode formatEle = docData.CreateElement("MailBodyFormat");
-                formatEle.InnerText = createelement.MailBodyFormat; ;
+                formatEle.InnerText = createelement.MailBodyFormat;
 
                 XmlNode importanceEle = docData.CreateElement("MailImportance");
                 importanceEle.InnerText = createelement.MailImportance;
@@ -641,7 +640,7 @@ namespace ObdaRio
         }
         /// <summary>
         /// path is loaded exactly as given, unlike insertXmlNode, which turns a bare name into a
-        /// file under Documents. The folder computed below is not applied to it.
+        /// file under Documents.
         /// </summary>
         public bool insertSMSXmlNode(string path, PendingSMS createelement)
         {
@@ -649,9 +648,6 @@ namespace ObdaRio
             bool flag = false;
             try
             {
-                string runningPath = Process.GetCurrentProcess().MainModule.FileName;
-                String fileName = Path.GetDirectoryName(runningPath);
-
                 var docData = new XmlDocument();
                 docData.XmlResolver = null;
                 docData.Load(path);
