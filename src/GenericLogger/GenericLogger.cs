@@ -87,9 +87,7 @@ namespace GenericLogger
                     }
                     else
                     {
-                        // The text after the last ":line" in the stack trace is taken as the line
-                        // number; a trace without one, or no trace, leaves the line empty.
-                        File.AppendAllText(strerrorfilename, "\"" + DateTime.Now + "\"" + (char)strcharacter + "\"" + strProjectName + "\"" + (char)strcharacter + "\"" + strclientname + "\"" + (char)strcharacter + "\"" + strstate + "\"" + (char)strcharacter + "\"" + Futionname + "," + ((exceptiondata.StackTrace ?? "").Contains(":line") ? exceptiondata.StackTrace.Substring(exceptiondata.StackTrace.LastIndexOf(":line") + 6) : "") + "\"" + (char)strcharacter + "\"" + strdatastatus + exceptiondata.Message + "\"" + Environment.NewLine);
+                        File.AppendAllText(strerrorfilename, "\"" + DateTime.Now + "\"" + (char)strcharacter + "\"" + strProjectName + "\"" + (char)strcharacter + "\"" + strclientname + "\"" + (char)strcharacter + "\"" + strstate + "\"" + (char)strcharacter + "\"" + Futionname + "," + GetLineNumber(exceptiondata) + "\"" + (char)strcharacter + "\"" + strdatastatus + exceptiondata.Message + "\"" + Environment.NewLine);
                     }
                     // intcounter only ever goes from 0 to 1, so the first branch runs once per
                     // process.
@@ -105,7 +103,7 @@ namespace GenericLogger
                     }
                     else
                     {
-                        File.AppendAllText(strerrorfilename, "\"" + DateTime.Now + "\"" + (char)strcharacter + "\"" + strProjectName + "\"" + (char)strcharacter + "\"" + strclientname + "\"" + (char)strcharacter + "\"" + strstate + "\"" + (char)strcharacter + "\"" + Futionname + "," + ((exceptiondata.StackTrace ?? "").Contains(":line") ? exceptiondata.StackTrace.Substring(exceptiondata.StackTrace.LastIndexOf(":line") + 6) : "") + "\"" + (char)strcharacter + "\"" + strdatastatus + exceptiondata.Message + "\"" + Environment.NewLine);
+                        File.AppendAllText(strerrorfilename, "\"" + DateTime.Now + "\"" + (char)strcharacter + "\"" + strProjectName + "\"" + (char)strcharacter + "\"" + strclientname + "\"" + (char)strcharacter + "\"" + strstate + "\"" + (char)strcharacter + "\"" + Futionname + "," + GetLineNumber(exceptiondata) + "\"" + (char)strcharacter + "\"" + strdatastatus + exceptiondata.Message + "\"" + Environment.NewLine);
                     }
 
                 }
@@ -114,9 +112,17 @@ namespace GenericLogger
             {
                 // This retries the same append that failed; if it throws again, the exception
                 // leaves the method unhandled.
-                File.AppendAllText(strerrorfilename, "\"" + DateTime.Now + "\"" + (char)strcharacter + "\"" + strProjectName + "\"" + (char)strcharacter + "\"" + strclientname + "\"" + (char)strcharacter + "\"" + strstate + "\"" + (char)strcharacter + "\"" + Futionname + "," + ((ex.StackTrace ?? "").Contains(":line") ? ex.StackTrace.Substring(ex.StackTrace.LastIndexOf(":line") + 6) : "") + "\"" + (char)strcharacter + "\"" + strdatastatus + ex.Message + "\"" + Environment.NewLine);
+                File.AppendAllText(strerrorfilename, "\"" + DateTime.Now + "\"" + (char)strcharacter + "\"" + strProjectName + "\"" + (char)strcharacter + "\"" + strclientname + "\"" + (char)strcharacter + "\"" + strstate + "\"" + (char)strcharacter + "\"" + Futionname + "," + GetLineNumber(ex) + "\"" + (char)strcharacter + "\"" + strdatastatus + ex.Message + "\"" + Environment.NewLine);
                 intcount++;
             }
+        }
+        // The text after the last ":line" in the stack trace is taken as the line
+        // number; a trace without one, or no trace, gives an empty line number.
+        private static string GetLineNumber(Exception exceptiondata)
+        {
+            string strtrace = exceptiondata.StackTrace ?? "";
+            int intindex = strtrace.LastIndexOf(":line");
+            return intindex < 0 ? "" : strtrace.Substring(intindex + 6);
         }
     }
 }
